@@ -34,7 +34,7 @@ namespace TextToSpeechBox
       CommandBindings.Add(new CommandBinding(ApplicationCommands.Save, mMain.Save,   mMain.CanSave));
       CommandBindings.Add(new CommandBinding(ApplicationCommands.SaveAs, mMain.SaveAs, mMain.CanSaveAs));
       CommandBindings.Add(new CommandBinding(ApplicationCommands.Close, mMain.Close, mMain.CanClose));
-      CommandBindings.Add(new CommandBinding(ApplicationCommands.Help, mMain.Help));
+      CommandBindings.Add(new CommandBinding(ApplicationCommands.Help, mMain.Help, mMain.CanHelp));
 
 
       try
