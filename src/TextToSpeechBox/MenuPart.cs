@@ -41,21 +41,24 @@ namespace TextToSpeechBox
                     return;
                 }
             }
-            MW.uc01.TB01.Text = ReadTextFile(filepath);
+            var text = ReadTextFile(filepath);
+            if (text == null)
+                return;
+            MW.uc01.TB01.Text = text;
             RepraceRFItem(filepath);
             TTSBCfg.FilePath = filepath;
             TTSBInfo.IsModify = false;
         }
         private static string ReadTextFile(string path)
         {
-            string buf = "";
+            string buf = null;
             try
             {
-                buf = ReadTextFile(path, out encoding);
+                buf = ReadTextFile(path, out Encoding enc);
+                encoding = enc;
             }
             catch (Exception ex)
             {
-                encoding = Encoding.UTF8;
                 MessageBox.Show(ex.Message, "File Open", MessageBoxButton.OK, MessageBoxImage.Warning);
             }
             return buf;
@@ -115,6 +118,7 @@ namespace TextToSpeechBox
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, "File Save", MessageBoxButton.OK, MessageBoxImage.Warning);
+                return;
             }
             RepraceRFItem(filepath);
             TTSBCfg.FilePath = filepath;
