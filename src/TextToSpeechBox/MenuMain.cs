@@ -29,7 +29,7 @@ namespace TextToSpeechBox
         }
         public void CanNew(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = ((string.IsNullOrEmpty(TTSBCfg.FilePath) && string.IsNullOrEmpty(MW.uc01.TB01.Text)) || TTSBInfo.IsPlay) ? false : true;
+            e.CanExecute = !((string.IsNullOrEmpty(TTSBCfg.FilePath) && string.IsNullOrEmpty(MW.uc01.TB01.Text)) || TTSBInfo.IsPlay);
         }
 
         public void Open(object sender, ExecutedRoutedEventArgs e)
@@ -39,7 +39,7 @@ namespace TextToSpeechBox
 
         public void CanOpen(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = TTSBInfo.IsPlay ? false : true;
+            e.CanExecute = !TTSBInfo.IsPlay;
         }
 
         public void Save(object sender, ExecutedRoutedEventArgs e)
@@ -49,7 +49,7 @@ namespace TextToSpeechBox
 
         public void CanSave(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = (string.IsNullOrEmpty(TTSBCfg.FilePath) || TTSBInfo.IsPlay) ? false : true;
+            e.CanExecute = !(string.IsNullOrEmpty(TTSBCfg.FilePath) || TTSBInfo.IsPlay);
         }
 
         public void SaveAs(object sender, ExecutedRoutedEventArgs e)
@@ -59,9 +59,7 @@ namespace TextToSpeechBox
 
         public void CanSaveAs(object sender, CanExecuteRoutedEventArgs e)
         {
-            var mw = (MainWindow)sender;
-            var tb = mw.uc01.TB01;
-            e.CanExecute = ((string.IsNullOrEmpty(TTSBCfg.FilePath) && string.IsNullOrEmpty(tb.Text)) || TTSBInfo.IsPlay) ? false : true;
+            e.CanExecute = !((string.IsNullOrEmpty(TTSBCfg.FilePath) && string.IsNullOrEmpty(((MainWindow)sender).uc01.TB01.Text)) || TTSBInfo.IsPlay);
         }
 
         public void Close(object sender, ExecutedRoutedEventArgs e)
@@ -83,13 +81,7 @@ namespace TextToSpeechBox
                     {
 
                     }),
-                    () =>
-                    {
-                        if (TTSBCfg.RecentFileList?.Count > 0 && !TTSBInfo.IsPlay)
-                            return true;
-                        else
-                            return false;
-                    }));
+                    () => TTSBCfg.RecentFileList?.Count > 0 && !TTSBInfo.IsPlay));
             }
         }
         private ICommand _recentFile_Replace;
@@ -106,10 +98,7 @@ namespace TextToSpeechBox
                         if (MW.MenuPause.Foreground != System.Windows.Media.Brushes.Yellow)
                             MW.uc01.BTN_PUS.Foreground = param == "None" ? System.Windows.Media.Brushes.Black : System.Windows.Media.Brushes.White;
                     }),
-                    param =>
-                    {
-                        return true;
-                    }));
+                    param => true));
             }
         }
         private ICommand _colorSelect;
@@ -142,10 +131,7 @@ namespace TextToSpeechBox
                     {
                         MessageBox.Show(MenuPart.Instance.VerInfo(), Properties.Resources.Menu_Help_Ver);
                     }),
-                    () =>
-                    {
-                        return true;
-                    }));
+                    () => true));
             }
         }
         private ICommand _verInfo;
