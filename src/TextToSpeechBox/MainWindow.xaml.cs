@@ -4,11 +4,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
-using System.Windows.Controls;
 using System.Configuration;
 using System.IO;
-
-using static TextToSpeechBox.UC01;
 
 namespace TextToSpeechBox
 {
@@ -52,7 +49,7 @@ namespace TextToSpeechBox
 
       if (File.Exists("uiutl.dll"))
       {
-        TTSBCfg.STYLE_COLOR = Properties.Settings.Default?.STYLE_COLOR;   
+        TTSBCfg.STYLE_COLOR = Properties.Settings.Default.STYLE_COLOR;   
         TTSBCfg.HasUiutlDll = true;
 
         try
@@ -112,8 +109,8 @@ namespace TextToSpeechBox
       };
 
 
-      Loaded += new RoutedEventHandler(MWindow_Loaded);
-      Closing += new CancelEventHandler(MWindow_Closing);
+      Loaded += MWindow_Loaded;
+      Closing += MWindow_Closing;
     }
 
     private void MWindow_Loaded(object sender, RoutedEventArgs e)
@@ -130,7 +127,7 @@ namespace TextToSpeechBox
 
       if (args.Length > 1)
       {
-        string stm = Environment.GetCommandLineArgs()[1];               // 加载文件
+        string stm = args[1];                                           // 加载文件
         if (File.Exists(stm))
         { MenuPart.Instance.FileOpen(stm); }
       }

@@ -193,7 +193,7 @@ namespace TextToSpeechBox
             var buf = new StringBuilder();
             Assembly myAssembly = Assembly.GetExecutingAssembly();
             buf.Append(Properties.Resources.MesBox_Ver_Name + Environment.NewLine +
-                       "Version : " + myAssembly.GetName().Version?.ToString() + Environment.NewLine + $"\r\n");
+                       "Version : " + myAssembly.GetName().Version?.ToString() + Environment.NewLine + "\r\n");
             buf.Append(Properties.Resources.MesBox_Ver_ExePath + myAssembly.Location + Environment.NewLine + Environment.NewLine);
             if (Environment.Is64BitOperatingSystem)
                 buf.Append("64bit OS / ");
@@ -205,7 +205,7 @@ namespace TextToSpeechBox
                 buf.Append(Properties.Resources.MesBox_Ver_Proc32 + Environment.NewLine);
             buf.Append(Properties.Resources.MesBox_Ver_Culture + Thread.CurrentThread.CurrentCulture.DisplayName + Environment.NewLine);
             buf.Append(Properties.Resources.MesBox_Ver_PcName + Environment.MachineName + Environment.NewLine);
-            buf.Append(Properties.Resources.MesBox_Ver_UserName + Environment.UserName.ToString() + Environment.NewLine);
+            buf.Append(Properties.Resources.MesBox_Ver_UserName + Environment.UserName + Environment.NewLine);
             return buf.ToString();
 
         }

@@ -65,7 +65,7 @@ namespace TextToSpeechBox
                 catch (Exception ex)
                 {
 
-                    MessageBox.Show(ex.Message, "Select Voice - ZK", MessageBoxButton.OK, MessageBoxImage.Warning); ;
+                    MessageBox.Show(ex.Message, "Select Voice - ZK", MessageBoxButton.OK, MessageBoxImage.Warning);
                 }
             else
                 try
@@ -74,7 +74,7 @@ namespace TextToSpeechBox
                 }
                 catch (Exception ex)
                 {
-                    MessageBox.Show(ex.Message, "Select Voice - HK", MessageBoxButton.OK, MessageBoxImage.Warning); ;
+                    MessageBox.Show(ex.Message, "Select Voice - HK", MessageBoxButton.OK, MessageBoxImage.Warning);
                 }
             try
             {

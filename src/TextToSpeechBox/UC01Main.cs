@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using System.Speech.Synthesis;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
-using System.Speech.Synthesis.TtsEngine;
 
 
 namespace TextToSpeechBox
@@ -51,7 +49,7 @@ namespace TextToSpeechBox
 
     public void Start(object sender, ExecutedRoutedEventArgs e)
     {
-      UC01 U01 = (sender as UC01);
+      UC01 U01 = sender as UC01;
 
 
       if (U01.CBoxVSelHW.Text == "") { MessageBox.Show(Properties.Resources.MsgBox_SelVoiceH, "Select Voice", 
@@ -69,11 +67,11 @@ namespace TextToSpeechBox
       int i = U01.TB01.GetLineIndexFromCharacterIndex(U01.TB01.CaretIndex); // 播放点在第几行
 
       tTSBPart.SpeechText(U01.TB01.SelectedText != "" ? U01.TB01.SelectedText : null,
-                          U01.CBoxVSelHW?.Text, U01.CBoxVSelFW?.Text, i, U01.TB01);
+                          U01.CBoxVSelHW.Text, U01.CBoxVSelFW.Text, i, U01.TB01);
     }
     public void CanStart(object sender, CanExecuteRoutedEventArgs e)
     {
-      UC01 U01 = (sender as UC01);
+      UC01 U01 = sender as UC01;
       string strm = (U01.TB01.SelectedText!= "" ? U01.TB01.SelectedText : U01.TB01.Text);
 
       e.CanExecute = strm != "" && Speak_State == null;
@@ -120,7 +118,7 @@ namespace TextToSpeechBox
           RaisePropertyChanged("BtnPColor");
 
           
-          MW.MenuPause.Foreground = value == "Yellow"? Brushes.Yellow: MW.MenuPause.Foreground= Brushes.Black;
+          MW.MenuPause.Foreground = value == "Yellow" ? Brushes.Yellow : Brushes.Black;
 
           switch (value)
           {
