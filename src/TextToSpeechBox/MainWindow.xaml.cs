@@ -134,7 +134,7 @@ namespace TextToSpeechBox
       else
       {
         if (TTSBCfg.RecentFileList?.Count > 0)                          // FileOpen启动后续菜单加载（MRU）?默认加载
-        { MenuPart.Instance.RepraceRFItem(TTSBCfg.RecentFileList[0]); } 
+        { MenuPart.Instance.ReplaceRFItem(TTSBCfg.RecentFileList[0]); } 
       }
       
       if (Properties.Settings.Default.HWVoice != "") { uc01.CBoxVSelHW.Text = Properties.Settings.Default.HWVoice;  }  

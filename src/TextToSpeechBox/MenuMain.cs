@@ -54,7 +54,7 @@ namespace TextToSpeechBox
 
         public void SaveAs(object sender, ExecutedRoutedEventArgs e)
         {
-            MenuPart.Instance.fileSaveDLG();
+            MenuPart.Instance.FileSaveDLG();
         }
 
         public void CanSaveAs(object sender, CanExecuteRoutedEventArgs e)

@@ -45,7 +45,7 @@ namespace TextToSpeechBox
             if (text == null)
                 return;
             MW.uc01.TB01.Text = text;
-            RepraceRFItem(filepath);
+            ReplaceRFItem(filepath);
             TTSBCfg.FilePath = filepath;
             TTSBInfo.IsModify = false;
         }
@@ -67,7 +67,7 @@ namespace TextToSpeechBox
         private static string ReadTextFile(string path, out Encoding enc)
         {
             var replacement = new DecoderReplacementFallback("�");
-            Func<int, Encoding> enc2 = cp =>
+            Func<int, Encoding> createEncoding = cp =>
             {
                 var e = (Encoding)Encoding.GetEncoding(cp).Clone();
                 e.DecoderFallback = replacement;
@@ -87,7 +87,7 @@ namespace TextToSpeechBox
             byte[] file = File.ReadAllBytes(path);
             foreach (var cp in checkEncodingsCandidates)
             {
-                var e = enc2(cp);
+                var e = createEncoding(cp);
                 var str = e.GetString(file);
                 var count = Encoding.UTF8.GetByteCount(str);
                 if (count < countMin)
@@ -100,7 +100,7 @@ namespace TextToSpeechBox
             return strMin;
         }
         // SaveFileDialog ///////////////////////////////////////////////////////////////////
-        public void fileSaveDLG()
+        public void FileSaveDLG()
         {
             var sfDLG = new SaveFileDialog();
             sfDLG.DefaultExt = ".txt";
@@ -120,7 +120,7 @@ namespace TextToSpeechBox
                 MessageBox.Show(ex.Message, "File Save", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
             }
-            RepraceRFItem(filepath);
+            ReplaceRFItem(filepath);
             TTSBCfg.FilePath = filepath;
             TTSBInfo.IsModify = false;
         }
@@ -129,7 +129,7 @@ namespace TextToSpeechBox
         /// Recently File - <MenuItem>
         /// </summary>
         ///
-        public void RepraceRFItem(string FilePath)
+        public void ReplaceRFItem(string FilePath)
         {
             if (TTSBCfg.RecentFileList?.IndexOf(FilePath) > -1)
                 TTSBCfg.RecentFileList.Remove(FilePath);
