@@ -20,7 +20,7 @@ namespace TextToSpeechBox
       tTSBPart = new TTSBPart();
 
       tTSBPart.GetVoices();
-      HasVoice = tTSBPart.VList;
+      Voices = tTSBPart.VList;
 
       tTSBPart.PropertyChanged += (sender, e) =>
       {
@@ -34,17 +34,17 @@ namespace TextToSpeechBox
       };
     }
 
-    private ICollection<VoiceInfo> _hasVoice;          // 发现朗诵者
-    public ICollection<VoiceInfo> HasVoice
+    private ICollection<VoiceInfo> _voices;          // 发现朗诵者
+    public ICollection<VoiceInfo> Voices
     {
       set
       {
-        if (_hasVoice != value)
+        if (_voices != value)
         {
-          _hasVoice = value;
+          _voices = value;
         }  
       }
-      get { return _hasVoice; }
+      get { return _voices; }
     }
 
     public void Start(object sender, ExecutedRoutedEventArgs e)
@@ -161,19 +161,19 @@ namespace TextToSpeechBox
     }
 
 
-    private int _SpeechLine = -1;        // 实现朗诵进度
+    private int _speechLine = -1;        // 实现朗诵进度
     public int SpeechLine
     {
       set
       {
-        if (_SpeechLine != value)
+        if (_speechLine != value)
         {
-          _SpeechLine = value;
+          _speechLine = value;
 
           RaisePropertyChanged("SpeechLine");
         }
       }
-      get { return _SpeechLine; }
+      get { return _speechLine; }
     }
 
     private int _speechVol;
